@@ -36,7 +36,7 @@ public class RandomObjectSystem : MonoBehaviour
     void Awake()
     {
         instance = this;
-        if (GameSystem.GetGame() == GameSystem.enumGame.Singleplayer)
+        if (GameSystem.GetGame() == GameSystem.GameEnum.Singleplayer)
         {
             RandomObject();
         }
