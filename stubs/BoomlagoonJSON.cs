@@ -19,7 +19,7 @@ namespace Boomlagoon.JSON
 
     public class JSONObject : IEnumerable
     {
-        static JsonSerializerOptions options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         internal JsonObject Node = new JsonObject();
 
         public void Add(string key, JSONValue value) => Node[key] = value.Node;
