@@ -24,11 +24,13 @@ public class DeadCamera : MonoBehaviour
 	{
 		// Paired with OnDisable, so a disabled camera stops getting leave events.
 		FirstPersonMainScript.OnLeftRoom += LeftRoom;
+		MultiplayerSystem.OnLeftPlayer += LeftPlayer;
 	}
 
 	void OnDisable ()
 	{
 		FirstPersonMainScript.OnLeftRoom -= LeftRoom;
+		MultiplayerSystem.OnLeftPlayer -= LeftPlayer;
 	}
 
 	/// <summary>

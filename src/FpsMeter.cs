@@ -10,6 +10,8 @@ public class FpsMeter : MonoBehaviour
     public bool Enable = false;
     void Start()
     {
+        // Starts from the state SetEnable stored, the Inspector value when none is stored.
+        Enable = PlayerPrefs.GetInt("FpsMeter", Enable ? 1 : 0) == 1;
         if (VersionManager.isTestingVersion())
         {
             Enable = true;
@@ -65,8 +67,7 @@ public class FpsMeter : MonoBehaviour
 	public void SetEnable() {
         print("sad");
 		Enable = !Enable;
-		// Stores the new state under "FpsMeter", but Start never reads it, so each launch begins
-		// from the Inspector value.
+		// Stores the new state under "FpsMeter"; Start reads it on the next launch.
 		PlayerPrefs.SetInt("FpsMeter", Enable ? 1 : 0);
         nLabel.enabled = Enable;
 	}

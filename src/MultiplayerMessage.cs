@@ -48,7 +48,6 @@ public class MultiplayerMessage : MonoBehaviour
         }
         else if (Message == "Chat")
         {
-            PagesSystem.TakePage(player);
             vp_Timer.In(0.1f, delegate
             {
                 OnNewMessageChat(MultiplayerSystem.GetParticipant(player).displayName, ByteConverter.GetString(message));

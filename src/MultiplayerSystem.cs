@@ -129,8 +129,7 @@ public class MultiplayerSystem : MonoBehaviour {
             LoadLevel ();
         }
         if (TypeClass == "c") {
-            string name = System.Text.Encoding.UTF8.GetString (message);
-            MazeArray = ByteConverter.ConvertStringToInt2D (name);
+            MazeArray = ByteConverter.ConvertStringToInt2D (ByteConverter.GetJSONObject (message).GetString ("Maze"));
             LoadLevel ();
         }
     }

@@ -160,6 +160,7 @@ public class NGUIMenu : MonoBehaviour {
 		GPGMultiplayerManager.onRoomCreatedEvent += OnShowWaitingUI;
 		GPGMultiplayerManager.onWaitingRoomCompletedEvent += OnQuickMatchLeft;
 		GPGMultiplayerManager.onInvitationReceivedEvent += OnInvitationJoin;
+		GPGMultiplayerManager.onInvitationInboxCompletedEvent += OnInvitationLoading;
 
         UIBanner.OnBack += OnBackBanner;
 
@@ -171,6 +172,7 @@ public class NGUIMenu : MonoBehaviour {
 		GPGMultiplayerManager.onRoomCreatedEvent -= OnShowWaitingUI;
 		GPGMultiplayerManager.onWaitingRoomCompletedEvent -= OnQuickMatchLeft;
 		GPGMultiplayerManager.onInvitationReceivedEvent -= OnInvitationJoin;
+		GPGMultiplayerManager.onInvitationInboxCompletedEvent -= OnInvitationLoading;
 
         UIBanner.OnBack -= OnBackBanner;
 
