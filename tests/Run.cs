@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,20 +9,26 @@ using UnityEngine;
 
 public static class Run
 {
-    public const string Menu = "wait 7\n";
+    public const string Menu = "wait 7\n", Single = Menu + "send Menu OnPlaySingleplayer\nwait 3\n";
     public static string Prefs;
+    static Dictionary<FieldInfo, object> initial;
 
     // Runs the host on the commands as a new launch: every static of the engine, the plug-ins and the game
-    // starts afresh (the collections new and empty, the rest at its default; the time scale 1), with a new PlayerPrefs file unless Prefs names one.
-    public static string Host(string commands)
+    // starts afresh (at its value before the first run, collections new and empty), with a new
+    // PlayerPrefs file unless Prefs names one, and an update server that holds version (none when null).
+    public static string Host(string commands, string version = "1.0", string lang = "en_US.UTF-8")
     {
-        foreach (Type type in new[] { typeof(Engine), typeof(GameSystem) }.SelectMany(t => t.Assembly.GetTypes()).Where(t => !t.Name.StartsWith("<") && !t.ContainsGenericParameters))
-        {
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-                field.SetValue(null, field.FieldType.Namespace?.StartsWith("System") == true && field.FieldType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(field.FieldType) : null);
-        }
-        Time.timeScale = 1;
+        initial = initial ?? new[] { typeof(Engine), typeof(GameSystem) }.SelectMany(t => t.Assembly.GetTypes())
+            .Where(t => !t.Name.StartsWith("<") && !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+        foreach (var (field, value) in initial)
+            field.SetValue(null, value == null || value is string || value.GetType().IsValueType ? value : Activator.CreateInstance(value.GetType()));
         Environment.SetEnvironmentVariable("PLAYERPREFS", Prefs ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+        string server = Directory.CreateTempSubdirectory().FullName;
+        File.WriteAllText(Path.Combine(server, "SlenderVersion.txt"), version);
+        Environment.SetEnvironmentVariable("WWW_ROOT", version == null ? null : server);
+        Environment.SetEnvironmentVariable("LANG", lang);
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
@@ -31,4 +38,5 @@ public static class Run
     }
 
     public static T Find<T>(string path) => Engine.Find(path).GetComponent<T>();
+    public static string At(string path) => Engine.Find(path).transform.position.ToString();
 }
