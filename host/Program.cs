@@ -19,6 +19,11 @@ public static class Program
         manager.AddComponent<GPGMultiplayerManager>();
         UnityEngine.Object.DontDestroyOnLoad(manager);
         Engine.Load("Logo");
+        Commands(input);
+    }
+
+    public static void Commands(TextReader input)
+    {
         string line;
         while (!Engine.Quit && (line = input.ReadLine()) != null)
         {

@@ -29,10 +29,18 @@ public static class Run
         File.WriteAllText(Path.Combine(server, "SlenderVersion.txt"), version);
         Environment.SetEnvironmentVariable("WWW_ROOT", version == null ? null : server);
         Environment.SetEnvironmentVariable("LANG", lang);
+        return Capture(() => Program.Run(new StringReader(commands)));
+    }
+
+    // Runs more commands in the same launch.
+    public static string More(string commands) => Capture(() => Program.Commands(new StringReader(commands)));
+
+    static string Capture(Action run)
+    {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
-        try { Program.Run(new StringReader(commands)); }
+        try { run(); }
         finally { Console.SetOut(console); }
         return output.ToString();
     }
