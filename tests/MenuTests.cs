@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,15 +7,11 @@ public class MenuTests
     [Fact]
     public void TheLanguageFollowsTheSystemOnFirstLaunchAndIsKept()
     {
-        Run.Prefs = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        try
-        {
-            Assert.Contains("[Label Language] Rus", Run.Host(Run.Menu, lang: "ru_RU.UTF-8"));
-            Assert.Contains("[Label Language] Rus", Run.Host(Run.Menu));
-            Assert.EndsWith("[Label Language] Eng\n", Run.Host(Run.Menu + "send Menu OnLanguage\n"));
-            Assert.Contains("[Label Language] Eng", Run.Host(Run.Menu, lang: "ru_RU.UTF-8"));
-        }
-        finally { Run.Prefs = null; }
+        string prefs = Run.NewPrefs();
+        Assert.Contains("[Label Language] Rus", Run.Host(Run.Menu, lang: "ru_RU.UTF-8", prefs: prefs));
+        Assert.Contains("[Label Language] Rus", Run.Host(Run.Menu, prefs: prefs));
+        Assert.EndsWith("[Label Language] Eng\n", Run.Host(Run.Menu + "send Menu OnLanguage\n", prefs: prefs));
+        Assert.Contains("[Label Language] Eng", Run.Host(Run.Menu, lang: "ru_RU.UTF-8", prefs: prefs));
     }
 
     [Fact]

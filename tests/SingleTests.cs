@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -71,18 +70,14 @@ public class SingleTests
     [Fact]
     public void TheSettingsListsAreStoredAppliedAndKeptForTheNextGame()
     {
-        Run.Prefs = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        try
-        {
-            Run.Host(Run.Single + "send SensitivityX CenterOn SensitivityX/7\nsend SensitivityY CenterOn SensitivityY/9\nsend Smoothing CenterOn Smoothing/2\n");
-            Assert.Equal(40, FPTouchController.RotationSlowDown);
-            Assert.Equal(2, cInput.Sensitivity["VerticalLook"]);
-            Run.Host(Run.Single);
-            Assert.Equal(new[] { 7f, 9f }, new[] { FPTouchController.SensitivityX, FPTouchController.SensitivityY });
-            Assert.Equal("(7.0, 9.0)", Run.Find<vp_FPCamera>("PlayerCamera").MouseSensitivity.ToString());
-            Assert.Equal("2", Run.Find<UICenterOnChild>("Smoothing").centeredObject.name);
-        }
-        finally { Run.Prefs = null; }
+        string prefs = Run.NewPrefs();
+        Run.Host(Run.Single + "send SensitivityX CenterOn SensitivityX/7\nsend SensitivityY CenterOn SensitivityY/9\nsend Smoothing CenterOn Smoothing/2\n", prefs: prefs);
+        Assert.Equal(40, FPTouchController.RotationSlowDown);
+        Assert.Equal(2, cInput.Sensitivity["VerticalLook"]);
+        Run.Host(Run.Single, prefs: prefs);
+        Assert.Equal(new[] { 7f, 9f }, new[] { FPTouchController.SensitivityX, FPTouchController.SensitivityY });
+        Assert.Equal("(7.0, 9.0)", Run.Find<vp_FPCamera>("PlayerCamera").MouseSensitivity.ToString());
+        Assert.Equal("2", Run.Find<UICenterOnChild>("Smoothing").centeredObject.name);
     }
 
     [Fact]
@@ -99,19 +94,14 @@ public class SingleTests
     [Fact]
     public void TheFpsMeterShowsTheMeanFrameRateOnceEnabledAndTheChoiceIsKept()
     {
-        Run.Prefs = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        try
-        {
-            string output = Run.Host(Run.Single + "wait 1\n");
-            Assert.DoesNotContain("[Label Fps]", output);
-            Assert.EndsWith("[Label Fps] 30.00\n", Run.More("send Fps SetEnable\nwait 0.6\n"));
-            Assert.Equal(Color.yellow, Run.Find<UILabel>("Fps").color);
-            Assert.EndsWith("[Label Fps] 30.00\n", Run.Host(Run.Single));
-            Run.More("send Fps SetEnable\n");
-            Assert.False(Run.Find<UILabel>("Fps").enabled);
-            Assert.DoesNotContain("[Label Fps]", Run.More("wait 1\n"));
-        }
-        finally { Run.Prefs = null; }
+        string prefs = Run.NewPrefs();
+        Assert.DoesNotContain("[Label Fps]", Run.Host(Run.Single + "wait 1\n", prefs: prefs));
+        Assert.EndsWith("[Label Fps] 30.00\n", Run.More("send Fps SetEnable\nwait 0.6\n"));
+        Assert.Equal(Color.yellow, Run.Find<UILabel>("Fps").color);
+        Assert.EndsWith("[Label Fps] 30.00\n", Run.Host(Run.Single, prefs: prefs));
+        Run.More("send Fps SetEnable\n");
+        Assert.False(Run.Find<UILabel>("Fps").enabled);
+        Assert.DoesNotContain("[Label Fps]", Run.More("wait 1\n"));
     }
 
     [Fact]
