@@ -49,7 +49,8 @@ public static class Program
                 Engine.Held.Remove(key);
                 break;
             case "send":
-                Send(Find(words[1]), rest.Split(' ', 2)[0], rest.Contains(' ') ? rest.Split(' ', 2)[1] : "");
+                string[] call = rest.Split(' ', 2);
+                Send(Find(words[1]), call[0], call.Length > 1 ? call[1] : "");
                 break;
             case "touch":
                 Collider other = Find(rest).GetComponent<Collider>();

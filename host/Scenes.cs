@@ -36,7 +36,11 @@ public static class Scenes
         return camera.AddComponent<Camera>();
     }
 
-    static void Status() => Make("Status").AddComponent<UIStatus>().Label = Label("StatusLabel", Engine.Find("Status"));
+    static void Status()
+    {
+        GameObject status = Make("Status");
+        status.AddComponent<UIStatus>().Label = Label("StatusLabel", status);
+    }
 
     static UICenterOnChild CenterList(string name, GameObject parent, int count)
     {
@@ -101,7 +105,8 @@ public static class Scenes
         NGUIButtonSetActive back = Make("Back").AddComponent<NGUIButtonSetActive>();
         back.Active = new[] { main };
         back.Deactive = new[] { multiplayer };
-        Make("Banner").AddComponent<UIBanner>().Label = Label("BannerLabel", Engine.Find("Banner"));
+        GameObject banner = Make("Banner");
+        banner.AddComponent<UIBanner>().Label = Label("BannerLabel", banner);
         Status();
         var (maze, objects, prefabs) = Prefabs();
         objects.isMenu = true;
@@ -144,7 +149,8 @@ public static class Scenes
         pause.SensitivityX = CenterList("SensitivityX", pauseObject, 11);
         pause.SensitivityY = CenterList("SensitivityY", pauseObject, 11);
         pause.Smoothing = CenterList("Smoothing", pauseObject, 11);
-        Make("Fps").AddComponent<FpsMeter>().nLabel = Engine.Find("Fps").AddComponent<UILabel>();
+        GameObject fps = Make("Fps");
+        fps.AddComponent<FpsMeter>().nLabel = fps.AddComponent<UILabel>();
         if (multiplayer)
         {
             MultiplayerMessage chat = Make("Chat").AddComponent<MultiplayerMessage>();
