@@ -51,10 +51,12 @@ public class DeadCamera : MonoBehaviour
 
 	void LeftRoom (string player)
 	{
-		for (int I = 0; I < FirstPersonMainScript.instance.PlayerInfo.Count; I++) {
-			if (FirstPersonMainScript.instance.PlayerInfo [I].Died) {
+		// Drops the watched players who have left (no entry any more) or died.
+		for (int I = Players.Count - 1; I >= 0; I--) {
+			FirstPersonMainScript.PlayerClass Info = FirstPersonMainScript.instance.PlayerInfo.Find (p => p.Model != null && p.Model.transform == Players [I]);
+			if (Info == null || Info.Died) {
 				Players.RemoveAt (I);
-				if (Player == I) {
+				if (Player == I && Players.Count > 0) {
 					NextPlayer ();
 				}
 			}

@@ -106,6 +106,17 @@ public class MultiplayerTests
     }
 
     [Fact]
+    public void TheDeadCameraDropsWhoDiedAndWhoLeftAndWatchesOneWhoIsLeft()
+    {
+        Run.Host(Room.Replace("p2:Anna", "p2:Anna,p3:Boris,p4:Clara") + Message("p2", "{\"Name\":\"Host\",\"Value\":1000}") + Message("p3", "{\"Name\":\"Host\",\"Value\":1001}")
+            + Message("p4", "{\"Name\":\"Host\",\"Value\":1002}") + "wait 2.5\nsend PlayerCamera Died\nwait 0.1\n" + Message("p2", "{\"Name\":\"Died\",\"Value\":true}")
+            + "wait 0.1\nsend GPGMultiplayerManager onPeerLeft p4\nwait 0.1\n");
+        Transform boris = Engine.Find("Boris").transform;
+        Assert.Same(boris, Run.Find<MobileSimpleRpgCamera>("DeadCamera").target);
+        Assert.Same(boris, Run.Find<MobileSimpleRpgCamera>("DeadCamera").objectsToRotate.Single());
+    }
+
+    [Fact]
     public void LeavingTheMatchRemovesTheOthersAndADeadPlayersCameraFadesToTheMenu()
     {
         string output = Run.Host(Hosted + "send PlayerCamera Died\nwait 0.1\nsend GameSystem OnApplicationPause true\nwait 0.1\n");
