@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Builds the maze with its floor and ceiling tiles, places the player for single or multiplayer
@@ -250,9 +251,10 @@ public class FirstPersonMainScript : MonoBehaviour {
 				print(www.text);
 			}
 			// Versions are compared as floats, and the notice shows only when the downloaded
-			// number is greater.
-			float BundleVersion=float.Parse(VersionManager.GetBundleVersion());
-			if(BundleVersion<float.Parse(www.text))
+			// number is greater; a failed request or an unreadable number shows none.
+			float BundleVersion=float.Parse(VersionManager.GetBundleVersion(),CultureInfo.InvariantCulture),ServerVersion;
+			float.TryParse(www.text,NumberStyles.Float,CultureInfo.InvariantCulture,out ServerVersion);
+			if(BundleVersion<ServerVersion)
 			{
 				UIStatus.Show(Localization.Get("NewVersion"));
 			}

@@ -3,6 +3,7 @@ using System.Collections;
 using GooglePlayGames;
 using Boomlagoon.JSON;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class NGUIMenu : MonoBehaviour {
 
@@ -111,8 +112,10 @@ public class NGUIMenu : MonoBehaviour {
 			if (VersionManager.isTestingVersion()) {
 				print (www.text);
 			}
-			float BundleVersion = float.Parse(VersionManager.GetBundleVersion());
-			if (BundleVersion < float.Parse(www.text)) {
+			// A failed request or an unreadable number shows the multiplayer panel.
+			float BundleVersion = float.Parse(VersionManager.GetBundleVersion(), CultureInfo.InvariantCulture), ServerVersion;
+			float.TryParse(www.text, NumberStyles.Float, CultureInfo.InvariantCulture, out ServerVersion);
+			if (BundleVersion < ServerVersion) {
                 p.transform.position = Vector3.zero;
             } else {
                 panel.transform.position = Vector3.zero;

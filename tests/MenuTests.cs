@@ -58,6 +58,7 @@ public class MenuTests
     [Theory]
     [InlineData("2.0", "UpdatePanel")]
     [InlineData("1.0", "MultiplayerPanel")]
+    [InlineData(null, "MultiplayerPanel")]
     public void MultiplayerSignsInThenTheVersionOnTheUpdateServerPicksThePanel(string version, string panel)
     {
         string output = Run.Host(Run.Menu + "send Menu OnMultiplayer UpdatePanel MultiplayerPanel MainPanel\nsend Menu OnMultiplayer UpdatePanel MultiplayerPanel MainPanel\nwait 0.1\n", version);
@@ -65,13 +66,6 @@ public class MenuTests
         Assert.Equal("(1500.0, 0.0, 0.0)", Run.At("MainPanel"));
         Assert.Equal("(0.0, 0.0, 0.0)", Run.At(panel));
         Assert.DoesNotContain("[Exception]", output);
-    }
-
-    [Fact]
-    public void WithNoUpdateServerTheFailureIsPrintedAndTheMenuGoesOn()
-    {
-        string output = Run.Host(Run.Menu + "send Menu OnAchievements\nsend Menu OnMultiplayer UpdatePanel MultiplayerPanel MainPanel\nwait 0.1\nsend Menu OnLeaderboard\n", null);
-        Assert.EndsWith("[Exception] FormatException: The input string '' was not in a correct format.\n[GPG] leaderboards\n", output);
     }
 
     [Fact]
