@@ -29,7 +29,7 @@ public class AnimationFriend : MonoBehaviour
 
         if (Input.GetKey(KeyCode.A))
         {
-            mAnimator.rootRotation = new Quaternion(-90, 0, 0, 1);
+            mAnimator.rootRotation = Quaternion.Euler(-90, 0, 0);
             mAnimator.SetBool("Walk", false);
             mAnimator.SetBool("Walk Back", false);
             mAnimator.SetBool("Walk Left", true);
@@ -42,6 +42,14 @@ public class AnimationFriend : MonoBehaviour
             mAnimator.SetBool("Walk Back", false);
             mAnimator.SetBool("Walk Left", false);
             mAnimator.SetBool("Walk Right", true);
+        }
+
+        if (!Input.GetKey(KeyCode.W) && !Input.GetKey(KeyCode.S) && !Input.GetKey(KeyCode.A) && !Input.GetKey(KeyCode.D))
+        {
+            mAnimator.SetBool("Walk", false);
+            mAnimator.SetBool("Walk Back", false);
+            mAnimator.SetBool("Walk Left", false);
+            mAnimator.SetBool("Walk Right", false);
         }
     }
 }

@@ -14,6 +14,7 @@ public class FriendSystem : MonoBehaviour
     void Start()
     {
         Player = Camera.main.transform;
+        Move = _Transform.position;
     }
 
     void OnEnable()

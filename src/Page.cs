@@ -12,7 +12,7 @@ public class Page : MonoBehaviour {
 	{
 		_Transform=transform;
 		_Transform.parent=null;
-		// After a 0.1 second delay, it snaps to the first hit tagged Room within 100 units ahead.
+		// After a 0.1 second delay, it snaps to the nearest hit tagged Room within 100 units ahead.
 		// The 180 degree turn points its forward into the surface.
 		vp_Timer.In(0.1f,SetPosition);
 	}
@@ -21,6 +21,7 @@ public class Page : MonoBehaviour {
 	{
 		bool Once=false;
 		RaycastHit[] Hit=Physics.RaycastAll(_Transform.position,_Transform.forward,100f);
+		System.Array.Sort(Hit,(a,b)=>a.distance.CompareTo(b.distance));
 		for(int i=0;i<Hit.Length;i++)
 		{
 			if(!Once && Hit[i].collider.CompareTag("Room"))

@@ -98,10 +98,11 @@ public class MultiplayerTests
     [Fact]
     public void OnDeathTheDeadCameraWatchesTheFirstOtherPlayerAndTheLabelsTurnToIt()
     {
-        Assert.Contains("[GPG] to all: {\"Name\":\"Died\",\"Value\":true}", Run.Host(Hosted + "send PlayerCamera Died\nwait 0.1\n"));
+        Assert.Contains("[GPG] to all: {\"Name\":\"Died\",\"Value\":true}", Run.Host(Hosted + Message("p2", "{\"Name\":\"PlayerMove\",\"Position\":\"(3.0, 0.0, 4.0)\",\"X\":0,\"Y\":0}")
+            + "wait 2\nsend PlayerCamera Died\nwait 0.1\n"));
         Transform anna = Engine.Find("Anna").transform, dead = Engine.Find("DeadCamera").transform, label = Engine.Find("Anna/Name").transform;
-        Assert.Equal(anna, Run.Find<MobileSimpleRpgCamera>("DeadCamera").target);
-        Assert.Equal(anna, Engine.Find("DeadLight").transform.parent);
+        Assert.Same(anna, Run.Find<MobileSimpleRpgCamera>("DeadCamera").target);
+        Assert.Same(anna, Engine.Find("DeadLight").transform.parent);
         Assert.True(Vector3.Distance(label.forward, (dead.position - label.position).normalized) < 0.01f);
     }
 

@@ -110,6 +110,9 @@ public class SingleTests
         string output = Run.Host(Run.Single + "key S 0.1\nkey D\n");
         Assert.Contains("[Animator Player] Walk Back = True\n", output);
         Assert.EndsWith("[Animator Player] Walk Back = False\n[Animator Player] Walk Right = True\n", output);
+        output = Run.More("key A\nwait 0.1\n");
+        Assert.EndsWith("[Animator Player] Walk Left = True\n[Animator Player] Walk Right = False\n[Animator Player] Walk Left = False\n", output);
+        Assert.Equal(Quaternion.Euler(-90, 0, 0), Run.Find<Animator>("Player").rootRotation);
     }
 
     [Fact]
