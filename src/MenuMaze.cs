@@ -13,10 +13,10 @@ public class MenuMaze : MonoBehaviour
         int[,] mazearray = maze.CreateMazeArray();
         maze.GenerateFromArray(mazearray);
 
-        float x = 8.400001f;
-        // Ceiling of 8.400001 gives 9 tiles in each direction.
+        float x = maze.w * 1.2f;
+        // Ceiling of 7 * 1.2 gives 9 tiles in each direction.
         int newX = Mathf.CeilToInt(x);
-        float z = 8.400001f;
+        float z = maze.l * 1.2f;
         int newZ = Mathf.CeilToInt(z);
 
         GameObject floorObj = new GameObject("Floors");
