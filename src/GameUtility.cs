@@ -44,8 +44,7 @@ public class GameUtility : MonoBehaviour
     /// </summary>
     public static vp_FPCamera GetPlayerCamera()
     {
-        vp_FPCamera vp_FPCamera = instance.playerHeight.GetComponent<vp_FPCamera>();
-        return vp_FPCamera;
+        return instance.playerHeight.GetComponent<vp_FPCamera>();
     }
 
     public static GameObject GetDeadCamera()

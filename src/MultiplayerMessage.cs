@@ -90,7 +90,7 @@ public class MultiplayerMessage : MonoBehaviour
 
     void OnNewMessageChat(string player, string message)
     {
-        GameObject gameObject = NGUITools.AddChild(Chat) as GameObject;
+        GameObject gameObject = NGUITools.AddChild(Chat);
         gameObject.name = "Chat: " + Time.time;
         UILabel Message = gameObject.AddComponent<UILabel>();
         Message.trueTypeFont = ChatFont;

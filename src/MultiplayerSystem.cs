@@ -65,8 +65,7 @@ public class MultiplayerSystem : MonoBehaviour {
             instance.PlayerID = GPGMultiplayer.getCurrentPlayerParticipantId ();
             instance.PlayerRandomInt = UnityEngine.Random.Range (1, 999);
             print ("RandomInt: " + instance.PlayerRandomInt);
-            List<GPGMultiplayerParticipant> Participants = new List<GPGMultiplayerParticipant> ();
-            Participants = GPGMultiplayer.getParticipants ();
+            List<GPGMultiplayerParticipant> Participants = GPGMultiplayer.getParticipants ();
             PlayerClass Host = new PlayerClass ();
             Host.ParticipantId = instance.PlayerID;
             Host.RandomInt = instance.PlayerRandomInt;

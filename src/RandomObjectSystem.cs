@@ -182,13 +182,11 @@ public class RandomObjectSystem : MonoBehaviour
         instance.m_Maze.SetNodeObject(info);
         int[,] MazeArray = instance.m_Maze.CreateMazeArray();
         print(MazeArray.Length);
-        string d = ByteConverter.ConvertInt2DToString(MazeArray);
-        Boomlagoon.JSON.JSONObject returned = new Boomlagoon.JSON.JSONObject
+        return new Boomlagoon.JSON.JSONObject
         {
-            { "Maze", d },
+            { "Maze", ByteConverter.ConvertInt2DToString(MazeArray) },
             { "Pages", Page.ToString() },
             { "RandomObject", Elementsin.ToString() }
         };
-        return returned;
     }
 }
