@@ -52,11 +52,11 @@ public class DeadCamera : MonoBehaviour
 	void LeftRoom (string player)
 	{
 		// Drops the watched players who have left (no entry any more) or died.
-		for (int I = Players.Count - 1; I >= 0; I--) {
-			FirstPersonMainScript.PlayerClass Info = FirstPersonMainScript.instance.PlayerInfo.Find (p => p.Model != null && p.Model.transform == Players [I]);
+		for (int i = Players.Count - 1; i >= 0; i--) {
+			FirstPersonMainScript.PlayerClass Info = FirstPersonMainScript.instance.PlayerInfo.Find (p => p.Model != null && p.Model.transform == Players [i]);
 			if (Info == null || Info.Died) {
-				Players.RemoveAt (I);
-				if (Player == I && Players.Count > 0) {
+				Players.RemoveAt (i);
+				if (Player == i && Players.Count > 0) {
 					NextPlayer ();
 				}
 			}

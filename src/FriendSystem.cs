@@ -60,15 +60,15 @@ public class FriendSystem : MonoBehaviour
             string Message = ByteConverter.GetName(message);
             if (Message == "PlayerMove")
             {
-                JSONObject Move = ByteConverter.GetJSONObject(message);
-                this.Move = ByteConverter.ConvertStringToVector3(Move.GetString("Position"));
-                _Animator.SetFloat("X", (float)Move.GetNumber("X"));
-                _Animator.SetFloat("Y", (float)Move.GetNumber("Y"));
+                JSONObject Json = ByteConverter.GetJSONObject(message);
+                Move = ByteConverter.ConvertStringToVector3(Json.GetString("Position"));
+                _Animator.SetFloat("X", (float)Json.GetNumber("X"));
+                _Animator.SetFloat("Y", (float)Json.GetNumber("Y"));
             }
             else if (Message == "PlayerRotate")
             {
-                JSONObject Move = ByteConverter.GetJSONObject(message);
-                _Transform.eulerAngles = ByteConverter.ConvertStringToVector3(Move.GetString("Rotation"));
+                JSONObject Json = ByteConverter.GetJSONObject(message);
+                _Transform.eulerAngles = ByteConverter.ConvertStringToVector3(Json.GetString("Rotation"));
             }
             else if (Message == "Footstep")
             {

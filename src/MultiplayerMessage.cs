@@ -90,15 +90,15 @@ public class MultiplayerMessage : MonoBehaviour
 
     void OnNewMessageChat(string player, string message)
     {
-        GameObject gameObject = NGUITools.AddChild(Chat);
-        gameObject.name = "Chat: " + Time.time;
-        UILabel Message = gameObject.AddComponent<UILabel>();
+        GameObject ChatLine = NGUITools.AddChild(Chat);
+        ChatLine.name = "Chat: " + Time.time;
+        UILabel Message = ChatLine.AddComponent<UILabel>();
         Message.trueTypeFont = ChatFont;
         Message.pivot = UIWidget.Pivot.Left;
         Message.width = 225;
         Message.height = 10;
         Message.text = player + ": " + message;
-        ChatList.Add(gameObject);
+        ChatList.Add(ChatLine);
         print(ChatList.Count);
         for (int i = 0; i < ChatList.Count; i++)
         {
@@ -106,8 +106,8 @@ public class MultiplayerMessage : MonoBehaviour
         }
         vp_Timer.In(10, delegate
         {
-            ChatList.Remove(gameObject);
-            Destroy(gameObject);
+            ChatList.Remove(ChatLine);
+            Destroy(ChatLine);
             RefreshChatList();
         });
     }

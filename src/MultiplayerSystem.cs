@@ -118,13 +118,13 @@ public class MultiplayerSystem : MonoBehaviour {
             CreatePlayerList (playerid, message);
         }
         if (TypeClass == "a") {
-            string name = System.Text.Encoding.UTF8.GetString (message);
-            Pages = JSONObject.Parse (name);
+            string text = System.Text.Encoding.UTF8.GetString (message);
+            Pages = JSONObject.Parse (text);
             LoadLevel ();
         }
         if (TypeClass == "b") {
-            string name = System.Text.Encoding.UTF8.GetString (message);
-            RandomObject = JSONObject.Parse (name);
+            string text = System.Text.Encoding.UTF8.GetString (message);
+            RandomObject = JSONObject.Parse (text);
             LoadLevel ();
         }
         if (TypeClass == "c") {

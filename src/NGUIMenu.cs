@@ -54,8 +54,8 @@ public class NGUIMenu : MonoBehaviour {
         if(!PlayGameServices.isSignedIn()) {
             PlayGameServices.authenticate();
         }
-        int GetDifficulty = int.Parse(DifficultySP.centeredObject.name);
-        GameSystem.SetGameMode(GameSystem.GameEnum.Singleplayer, (GameSystem.DifficultyEnum)GetDifficulty);
+        int Difficulty = int.Parse(DifficultySP.centeredObject.name);
+        GameSystem.SetGameMode(GameSystem.GameEnum.Singleplayer, (GameSystem.DifficultyEnum)Difficulty);
         EasyFader.FadeIn(Color.black, 2f, delegate {
             Application.LoadLevel("Scene");
         });
@@ -105,7 +105,7 @@ public class NGUIMenu : MonoBehaviour {
 		Application.OpenURL("https://play.google.com/store/apps/details?id=com.NorvalioStudio.SlenderTheCorridors");
 	}
 
-	public IEnumerator OnCheckVersion (GameObject p, GameObject panel, GameObject menu) {
+	public IEnumerator OnCheckVersion (GameObject updatePanel, GameObject panel, GameObject menu) {
         WWW www = new WWW("https://updates.example/SlenderVersion.txt");
         yield return www;
         if (www.isDone) {
@@ -116,19 +116,19 @@ public class NGUIMenu : MonoBehaviour {
 			float BundleVersion = float.Parse(VersionManager.GetBundleVersion(), CultureInfo.InvariantCulture), ServerVersion;
 			float.TryParse(www.text, NumberStyles.Float, CultureInfo.InvariantCulture, out ServerVersion);
 			if (BundleVersion < ServerVersion) {
-                p.transform.position = Vector3.zero;
+                updatePanel.transform.position = Vector3.zero;
             } else {
                 panel.transform.position = Vector3.zero;
             }
         }
     }
 
-    public void OnMultiplayer (GameObject p, GameObject panel, GameObject menu) {
+    public void OnMultiplayer (GameObject updatePanel, GameObject panel, GameObject menu) {
         if(!PlayGameServices.isSignedIn()) {
             PlayGameServices.authenticate();
         } else {
             menu.transform.position = new Vector3(1500f, 0f, 0f);
-            StartCoroutine(OnCheckVersion (p, panel, menu));
+            StartCoroutine(OnCheckVersion (updatePanel, panel, menu));
         }
     }
 
@@ -187,14 +187,14 @@ public class NGUIMenu : MonoBehaviour {
         UIStatus.Show (Localization.Get ("NewInvitation"));
     }
 
-    private void OnInvitationLoading (bool w) {
-        if (w) {
+    private void OnInvitationLoading (bool accepted) {
+        if (accepted) {
             UIBanner.Show("Loading...");
             MultiplayerPanel.position = new Vector3 (1500f, 0f, 0f);
         }
     }
 	
-	private void OnLoadLevel (GPGRoom q, GPGRoomUpdateStatus w) {
+	private void OnLoadLevel (GPGRoom room, GPGRoomUpdateStatus status) {
         print("LoadLevel");
         if (GPGMultiplayer.getParticipants ().Count > 1) {
             GameSystem.SetGameMode (GameSystem.GameEnum.Multiplayer, GameSystem.DifficultyEnum.Hardcore);
@@ -205,12 +205,12 @@ public class NGUIMenu : MonoBehaviour {
         MultiplayerSystem.StartMultiplayer ();
 	}
 
-	private void OnShowWaitingUI (GPGRoom q, GPGRoomUpdateStatus w) {
+	private void OnShowWaitingUI (GPGRoom room, GPGRoomUpdateStatus status) {
 		GPGMultiplayer.showWaitingRoom (2);
 	}
 
-	private void OnQuickMatchLeft (bool w) {
-		if (!w) {
+	private void OnQuickMatchLeft (bool started) {
+		if (!started) {
 			MultiplayerPanel.position = Vector3.zero;
 			UIBanner.Hide ();
 		}

@@ -7,7 +7,7 @@ using UnityEngine;
 public class Page : MonoBehaviour {
 	
 	Transform _Transform;
-	string name;
+	string PageName;
 	void Start()
 	{
 		_Transform=transform;
@@ -47,7 +47,7 @@ public class Page : MonoBehaviour {
 
 			if(GameSystem.GetGame()==GameSystem.GameEnum.Multiplayer)
 			{
-				ByteConverter.SendMessageAll(true,name,0);
+				ByteConverter.SendMessageAll(true,PageName,0);
 			}
 		}
 	}
@@ -57,7 +57,7 @@ public class Page : MonoBehaviour {
 		if(GameSystem.GetGame()==GameSystem.GameEnum.Multiplayer)
 		{
 			GPGMultiplayerManager.onRealTimeMessageReceivedEvent+=GetMessage;
-			name=transform.name;
+			PageName=transform.name;
 		}
 	}
 
@@ -71,7 +71,7 @@ public class Page : MonoBehaviour {
 
 	void GetMessage(string player,byte[] message)
 	{
-		if(ByteConverter.GetName(message)==name)
+		if(ByteConverter.GetName(message)==PageName)
 		{
 			PagesSystem.TakePage(player);
 			_Transform.position=new Vector3(2000f,0f,0f);

@@ -43,9 +43,9 @@ public class PagesSystem : MonoBehaviour {
 	public static void TakePage(string player)
 	{
 		instance.Page++;
-		GPGMultiplayerParticipant Player=MultiplayerSystem.GetParticipant(player);
+		GPGMultiplayerParticipant Participant=MultiplayerSystem.GetParticipant(player);
 		
-		UIStatus.Show(Player.displayName+Localization.Get("PickedPage"));
+		UIStatus.Show(Participant.displayName+Localization.Get("PickedPage"));
 		// The picker's name shows first, and the count replaces it 2 seconds later.
 		vp_Timer.In(2f,() => { instance.ShowMessage();}); 
 		if(!AudioController.IsPlaying("LoudBoom"))
