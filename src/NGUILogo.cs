@@ -9,7 +9,7 @@ public class NGUILogo : MonoBehaviour {
     private bool canChange = true;
 
 	void Start () {
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         AdMobAndroid.init(AdmobID);
         AdMobAndroid.requestInterstital(AdmobID);
         vp_Timer.In(4f, delegate {

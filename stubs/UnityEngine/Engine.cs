@@ -240,6 +240,11 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public static class PlayerPrefs
     {
         static Dictionary<string, string> values;
